@@ -1,0 +1,7 @@
+namespace ModTorleNix
+{
+	public class ModClothingBottom : ModClothingPiece
+	{
+		public override ModClothingSelectionType GetClothingSelectionType() => ModClothingSelectionType.Bottom;
+	}
+}

@@ -1,0 +1,7 @@
+namespace ModTorleNix
+{
+	public class ModClothingHat : ModClothingPiece
+	{
+		public override ModClothingSelectionType GetClothingSelectionType() => ModClothingSelectionType.Hat;
+	}
+}

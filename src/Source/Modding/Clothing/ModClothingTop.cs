@@ -1,0 +1,7 @@
+namespace ModTorleNix
+{
+	public class ModClothingTop : ModClothingPiece
+	{
+		public override ModClothingSelectionType GetClothingSelectionType() => ModClothingSelectionType.Top;
+	}
+}

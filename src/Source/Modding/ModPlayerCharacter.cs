@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace ModTorleNix
+{
+	public class ModPlayerCharacter : MonoBehaviour
+	{
+
+	}
+}

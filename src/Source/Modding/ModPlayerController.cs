@@ -1,0 +1,10 @@
+using UnityEngine;
+
+namespace ModTorleNix
+{
+	public class ModPlayerController : MonoBehaviour
+	{
+
+
+	}
+}
