@@ -16,10 +16,10 @@ ModBaseGamemode.AddAssignedCallback(assigned =>
 	Console.WriteLine($"Game: gamemode {assigned.name} assigned");
 	assigned.internal_spawnPlayerCharacter = (controller, onSpawned, bOwnerFocus) =>
 	{
-		ModPlayerCharacterSpawnPoint spawnPoint = gamemode.GetPlayerSpawnPoint(controller);
+		ModPlayerCharacterSpawnPoint characterSpawnPoint = gamemode.GetPlayerSpawnPoint(controller);
 		ModPlayerCharacter character = new GameObject("Player Character").AddComponent<ModPlayerCharacter>();
-		character.transform.position = spawnPoint.GetSpawnTransform().position;
-		Console.WriteLine($"Game: spawned {character.name} for {controller.name} at {character.transform.position}, ragdoll {spawnPoint.IsRagdoll()}");
+		character.transform.position = characterSpawnPoint.GetSpawnTransform().position;
+		Console.WriteLine($"Game: spawned {character.name} for {controller.name} at {character.transform.position}, ragdoll {characterSpawnPoint.IsRagdoll()}");
 		onSpawned?.Invoke(character);
 	};
 });
