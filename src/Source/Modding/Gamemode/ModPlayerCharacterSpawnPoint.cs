@@ -10,25 +10,25 @@ namespace ModTorleNix
 		[SerializeField]
 		private bool bRagdoll = false;
 
-		private Transform transform = null;
+		private Transform spawnTransform = null;
 
 		public bool IsRagdoll() => bRagdoll;
 
 		public Transform GetSpawnTransform()
 		{
-			if (transform == null)
+			if (spawnTransform == null)
 			{
 				if (overrideTransform)
 				{
-					transform = overrideTransform;
+					spawnTransform = overrideTransform;
 				}
 				else
 				{
-					transform = gameObject.transform;
+					spawnTransform = gameObject.transform;
 				}
 			}
 
-			return transform;
+			return spawnTransform;
 		}
 
 		void OnDrawGizmosSelected()
