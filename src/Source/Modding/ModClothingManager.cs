@@ -48,9 +48,7 @@ namespace ModTorleNix
 				{
 					Destroy(gameObject);
 
-					string tooltip = GetType().ToString();
-
-					Debug.LogWarning($"Destroying duplicate {tooltip}");
+					Debug.LogWarning($"Destroying duplicate {GetType()}");
 				}
 			}
 		}

@@ -46,9 +46,7 @@ namespace ModTorleNix
 				{
 					Destroy(gameObject);
 
-					string tooltip = GetType().ToString();
-
-					Debug.LogWarning($"Destroying duplicate {tooltip}");
+					Debug.LogWarning($"Destroying duplicate {GetType()}");
 				}
 			}
 		}
