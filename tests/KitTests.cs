@@ -111,7 +111,7 @@ namespace ModTorleNix.Tests
 			Assert.Equal(ModClothingSelectionType.Top, top.GetClothingSelectionType());
 			Assert.Equal(ModClothingSelectionType.Bottom, Engine.Create<ModClothingBottom>("Bottom").GetClothingSelectionType());
 			Assert.Equal((Color.white, ModClothingMaterialIndex.Material_0, true), (hat.GetDefaultPrimaryColor(), hat.GetMaterialPropertyIndex(), hat.IsAllowedToChangePrimaryColor()));
-			Assert.Equal((skinnedMeshRenderer, sprite, Color.black, (ModClothingMaterialIndex)5, false),
+			Assert.Equal((skinnedMeshRenderer, sprite, Color.black, ModClothingMaterialIndex.Material_0 | ModClothingMaterialIndex.Material_2, false),
 				(top.GetSkinnedMeshRenderer(), top.GetIconSprite(), top.GetDefaultPrimaryColor(), top.GetMaterialPropertyIndex(), top.IsAllowedToChangePrimaryColor()));
 		}
 
