@@ -5,7 +5,7 @@ using ModTorleNix;
 using UnityEngine;
 using Object = UnityEngine.Object;
 
-// 1. The game subscribes.
+// The game subscribes.
 ModClothingManager.Instance.AddRegisterCallback(piece => Console.WriteLine($"Game: registered {GetDescription(piece)}"));
 ModClothingManager.Instance.AddUnregisterCallback(piece => Console.WriteLine($"Game: unregistered {GetDescription(piece)}"));
 ModGUIDComponentManager.Instance.AddSetupCallback(component => Console.WriteLine($"Game: set up {component.name}, GUID {component.GetGUID()}"));
@@ -24,7 +24,7 @@ ModBaseGamemode.AddAssignedCallback(assigned =>
 	};
 });
 
-// 2. The mod loads: each object inactive while its serialized fields are set, then activated.
+// The mod loads: each object inactive while its serialized fields are set, then activated.
 GameObject hat = GetLoading("Cowboy Hat");
 GameObject top = GetLoading("Leather Jacket");
 GameObject bottom = GetLoading("Jeans");
@@ -57,7 +57,7 @@ foreach (GameObject gameObject in loaded)
 	gameObject.SetActive(true);
 }
 
-// 3. It runs: the first frame, the pack, a player, the editor's gizmo.
+// It runs: the first frame, the pack, a player, the editor's gizmo.
 foreach (GameObject gameObject in loaded)
 {
 	gameObject.SendMessage("Start");
